@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LancerJeu : MonoBehaviour
+{
+
+	void Start () {
+        Application.LoadLevel("Menu");
+	}
+}
