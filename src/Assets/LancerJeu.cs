@@ -4,6 +4,7 @@ public class LancerJeu : MonoBehaviour
 {
 
 	void Start () {
+        ShareData.init();
         Application.LoadLevel("Menu");
 	}
 }
