@@ -34,6 +34,7 @@ public static class Game {
 		Scenes.Register();
 		Scenes.Start();
 		Assert.True(RunUntil(() => Engine.LevelName == "Menu"));
+		Engine.Step(1 / 60f);
 	}
 
 	public static bool RunUntil(Func<bool> done, float seconds = 10) {

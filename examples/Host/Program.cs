@@ -37,6 +37,7 @@ public static class Program {
 			if (Engine.LevelName != level) {
 				level = Engine.LevelName;
 				Console.WriteLine("level: " + level);
+				continue; // the new scene's Start comes first
 			}
 			if (Time.time < waitUntil) continue;
 			string command;
@@ -44,6 +45,7 @@ public static class Program {
 				if (!Do(command.Trim(), ref waitUntil)) break;
 			} else if (commands.IsCompleted) break;
 		}
+		PlayerPrefs.Save(); // as Unity does when the application quits
 	}
 
 	static bool Do(string command, ref float waitUntil) {

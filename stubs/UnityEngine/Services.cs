@@ -69,7 +69,7 @@ namespace UnityEngine {
 
 	// Kept in one file, read back at first use: the user's config folder unless Path is set.
 	public static class PlayerPrefs {
-		public static string Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DeathAndDust", "prefs.txt");
+		public static string Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "DeathAndDust", "prefs.txt");
 		static Dictionary<string, string> values;
 
 		static Dictionary<string, string> Values() {
