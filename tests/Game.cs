@@ -59,8 +59,9 @@ public static class Game {
 	public static void Click(string method) { Assert.True(Program.Click(method)); }
 
 	public static void Open(string method, string level) {
+		GameObject before = new List<GameObject>(Engine.Objects())[0];
 		Click(method);
-		Assert.True(RunUntil(() => Engine.LevelName == level), "level " + level + " not opened, at " + Engine.LevelName);
+		Assert.True(RunUntil(() => !before && Engine.LevelName == level), "level " + level + " not opened, at " + Engine.LevelName);
 		Engine.Step(1 / 60f);
 	}
 

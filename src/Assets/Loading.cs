@@ -32,7 +32,7 @@ public class Loading : MonoBehaviour {
 
         if (clickSound)
         {
-            audio.volume = ShareData.getSoundVolume() / 50;
+            audio.volume = ShareData.getSoundVolume() / 50f;
             audio.clip = clickSound;
             audio.Play();
         }
@@ -505,7 +505,7 @@ public class Loading : MonoBehaviour {
     {
         number = 100;
         StartCoroutine(playSoundThenLoad());
-        AudioListener.volume = ShareData.getSoundVolume() / 50;
+        AudioListener.volume = ShareData.getSoundVolume() / 50f;
     }
 
     public void SelectSettings()
@@ -592,7 +592,7 @@ public class Loading : MonoBehaviour {
     {
         if (clickSound)
         {
-            audio.volume = ShareData.getSoundVolume() / 50;
+            audio.volume = ShareData.getSoundVolume() / 50f;
             audio.clip = clickSound;
             audio.Play();
         }
@@ -607,7 +607,7 @@ public class Loading : MonoBehaviour {
     {
         if (clickSound)
         {
-            audio.volume = ShareData.getSoundVolume() / 50;
+            audio.volume = ShareData.getSoundVolume() / 50f;
             audio.clip = clickSound;
             audio.Play();
         }
