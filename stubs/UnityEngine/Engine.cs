@@ -86,7 +86,7 @@ namespace UnityEngine {
 			Time.timeSinceLevelLoad += deltaTime;
 			Time.frameCount++;
 			foreach (MonoBehaviour b in Live())
-				if (!b.started) { b.started = true; Call(b, "Start"); }
+				if (!b.started && b.gameObject.activeInHierarchy) { b.started = true; Call(b, "Start"); }
 			foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "Update");
 			foreach (MonoBehaviour b in Live()) if (b.started) Call(b, "LateUpdate");
 			foreach (Coroutine co in coroutines.ToArray()) {
