@@ -10,6 +10,7 @@ using Xunit;
 
 // Starts the game as the host does, on a profile of its own, with the game's statics as first loaded.
 public static class Game {
+	public const int WebPort = 18080;
 	static Dictionary<FieldInfo, object> initial;
 
 	static object Copy(object value) {
@@ -21,6 +22,8 @@ public static class Game {
 		foreach (PlayerNetwork net in Components<PlayerNetwork>())
 			typeof(PlayerNetwork).GetField("actif", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(net, false);
 		if (initial == null) {
+			// the web addresses go through the standard proxy setting, to the backend stand-in of the tests
+			System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + WebPort);
 			initial = new Dictionary<FieldInfo, object>();
 			foreach (Type t in typeof(ShareData).Assembly.GetTypes())
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

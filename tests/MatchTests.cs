@@ -12,14 +12,16 @@ class Bob {
 	public int slot;
 	public string state = "";
 	int sent;
+	readonly string who;
 
-	public Bob(int port) {
+	public Bob(int port, int uid = 77, string name = "Bob") {
+		who = uid + ";{0};{1};0;1;{2};0;" + name + ";";
 		udp.Client.ReceiveTimeout = 1000;
 		udp.Connect("127.0.0.1", port);
 	}
 
 	public void Send(string target = "0/0", string chat = "") {
-		string packet = "77;" + slot + ";" + (++sent) + ";0;1;" + target + ";0;Bob;" + chat + ";50;0;0;400000/220000/560000/900000/0";
+		string packet = string.Format(who, slot, ++sent, target) + chat + ";50;0;0;400000/220000/560000/900000/0";
 		byte[] data = Encoding.UTF8.GetBytes(packet);
 		udp.Send(data, data.Length);
 		IPEndPoint from = null;
