@@ -27,6 +27,17 @@ public class MenuTests {
 	}
 
 	[Fact]
+	public void TheSoundButtonBeepsAndTheLightBeamsTurn() {
+		Game.Start();
+		Transform beam = GameObject.Find("Faisceau").transform;
+		Game.Click("playMachin");
+		Assert.Equal("beep", Game.Find<ManageSoundButton>("SoundButton").audio.clip.name);
+		Assert.True(Game.Find<ManageSoundButton>("SoundButton").audio.isPlaying);
+		Engine.Run(2);
+		Assert.NotEqual(0, beam.eulerAngles.z);
+	}
+
+	[Fact]
 	public void LinksOpenTheirAddressesTheHouseAdClosesAndExitQuits() {
 		Game.Start();
 		Game.Click("SelectFaceBook");
@@ -168,6 +179,13 @@ public class MenuTests {
 		float angle = wheel.eulerAngles.z;
 		Engine.Step(1 / 60f);
 		Assert.Equal((angle + 358) % 360, wheel.eulerAngles.z, 2);
+
+		Game.Open("Multiplayer", "MenuServer");
+		RectTransform server1 = (RectTransform)GameObject.Find("Server1").transform;
+		Assert.Equal(360, server1.sizeDelta.x);
+		Assert.Equal(160, server1.sizeDelta.y);
+		Assert.Equal(200, server1.position.x);
+		Assert.Equal(40, Game.Find<UnityEngine.UI.Text>("PingFrance").fontSize);
 
 		positionText sliding = new GameObject("Sliding", typeof(Text), typeof(positionText)).GetComponent<positionText>();
 		sliding.type = "";

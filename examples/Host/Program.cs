@@ -42,7 +42,11 @@ public static class Program {
 			if (Time.time < waitUntil) continue;
 			string command;
 			if (commands.TryTake(out command)) {
-				if (!Do(command.Trim(), ref waitUntil)) break;
+				try {
+					if (!Do(command.Trim(), ref waitUntil)) break;
+				} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
+					Console.WriteLine("bad command: " + command);
+				}
 			} else if (commands.IsCompleted) break;
 		}
 		PlayerPrefs.Save(); // as Unity does when the application quits

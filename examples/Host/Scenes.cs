@@ -125,6 +125,7 @@ public static class Scenes {
 		foreach (string region in new[] { "France", "Bresil", "Russie" }) {
 			PingText ping = Obj("Ping" + region, null, typeof(Text), typeof(PingText)).GetComponent<PingText>();
 			ping.type = region;
+			ping.posX = region == "France" ? 100 : region == "Bresil" ? 300 : 500; ping.posY = 100; ping.tailleX = 100; ping.tailleY = 40; ping.taillePolice = 20;
 		}
 	}
 

@@ -127,7 +127,7 @@ namespace UnityEngine {
 			MethodInfo m = Method(b.GetType(), name);
 			if (m == null) return;
 			try { m.Invoke(b, args.Length == 0 ? null : args); }
-			catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
+			catch (TargetInvocationException e) { Debug.LogError(b.GetType().Name + "." + name + ": " + e.InnerException.GetType().Name + ": " + e.InnerException.Message); }
 		}
 
 		// A behaviour with OnTriggerEnter on an object with a Collider is told once when an active
@@ -162,7 +162,7 @@ namespace UnityEngine {
 		internal void Step() {
 			try {
 				if (!routine.MoveNext()) { finished = true; return; }
-			} catch (Exception e) { Debug.LogError(e); finished = true; return; }
+			} catch (Exception e) { Debug.LogError(owner.GetType().Name + " coroutine: " + e.GetType().Name + ": " + e.Message); finished = true; return; }
 			frame = Time.frameCount;
 			waitFor = routine.Current as WWW;
 			WaitForSeconds w = routine.Current as WaitForSeconds;
