@@ -18,7 +18,8 @@ namespace UnityEngine {
 		public static float Dpi = 160;
 		public static RuntimePlatform Platform = RuntimePlatform.Android;
 		public static SystemLanguage Language = SystemLanguage.English;
-		public static int MemoryMB = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+		static readonly int machineMemory = (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
+		public static int MemoryMB = machineMemory;
 		public static string LevelName = "";
 		public static string LastUrl;
 		public static bool QuitRequested;
@@ -39,6 +40,7 @@ namespace UnityEngine {
 			Time.frameCount = 0;
 			Time.time = Time.timeSinceLevelLoad = Time.deltaTime = 0;
 			ScreenWidth = 800; ScreenHeight = 480; Dpi = 160;
+			MemoryMB = machineMemory;
 			Platform = RuntimePlatform.Android;
 			Language = SystemLanguage.English;
 			QualitySettings.level = 0;
