@@ -202,5 +202,15 @@ public class MenuTests {
 		Assert.True(sliding.transform.position.x < start);
 		Engine.Run(2);
 		Assert.True(sliding.transform.position.x <= 200 && sliding.transform.position.x > 180);
+
+		positionText fading = new GameObject("Fading", typeof(Text), typeof(positionText)).GetComponent<positionText>();
+		fading.type = "";
+		fading.deleteAfter = 3;
+		Engine.Step(1 / 60f);
+		fading.gameObject.SetActive(true);
+		Engine.Step(1 / 60f);
+		Assert.True(fading.gameObject.activeSelf);
+		Engine.Run(1.1f);
+		Assert.False(fading.gameObject.activeSelf);
 	}
 }

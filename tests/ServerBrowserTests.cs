@@ -82,13 +82,21 @@ public class ServerBrowserTests : IDisposable {
 	}
 
 	[Fact]
-	public void AFullRoomIsNotJoined() {
+	public void AFullOrSlowRoomIsNotJoinedAndTheTutorialStaysOff() {
 		for (int uid = 1; uid <= 8; uid++) server.Answer(0, uid + ";0;1;0;0;0/0;0;P;;50;0;0;0/0/0/0/0");
 		Browse();
 		Assert.Equal("8/8", Game.Text("ListeServeur1"));
 		Game.Click("Server1");
 		Engine.Run(1);
 		Assert.Equal("MenuServer", Engine.LevelName);
+
+		server.Stop();
+		Internet.pingFrance = 250;
+		Game.Click("Server2");
+		Engine.Run(1);
+		Assert.Equal("MenuServer", Engine.LevelName);
+		Assert.Null(GameObject.Find("Tutorial"));
+		server.Start();
 	}
 
 	[Theory]

@@ -42,7 +42,7 @@ public class Loading : MonoBehaviour {
         switch (number)
         {
             case 1: //France 1
-                if(Internet.serverFrance[0] < 8 && Internet.serverFranceMax[0] > 0)
+                if(Internet.serverFrance[0] < 8 && Internet.serverFranceMax[0] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -55,7 +55,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 2: //France 2
-                if (Internet.serverFrance[1] < 8 && Internet.serverFranceMax[1] > 0)
+                if (Internet.serverFrance[1] < 8 && Internet.serverFranceMax[1] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -68,7 +68,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 3: //France 3
-                if (Internet.serverFrance[2] < 8 && Internet.serverFranceMax[2] > 0)
+                if (Internet.serverFrance[2] < 8 && Internet.serverFranceMax[2] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -81,7 +81,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 4: //France 4
-                if (Internet.serverFrance[3] < 8 && Internet.serverFranceMax[3] > 0)
+                if (Internet.serverFrance[3] < 8 && Internet.serverFranceMax[3] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -94,7 +94,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 5: //Bresil 8
-                if (Internet.serverBresil[7] < 8 && Internet.serverBresilMax[7] > 0)
+                if (Internet.serverBresil[7] < 8 && Internet.serverBresilMax[7] > 0 && Internet.pingBresil < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -116,7 +116,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 6: //France 6
-                if (Internet.serverFrance[5] < 8 && Internet.serverFranceMax[5] > 0)
+                if (Internet.serverFrance[5] < 8 && Internet.serverFranceMax[5] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -138,7 +138,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 7: //France 7
-                if (Internet.serverFrance[6] < 8 && Internet.serverFranceMax[6] > 0)
+                if (Internet.serverFrance[6] < 8 && Internet.serverFranceMax[6] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -160,7 +160,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 8: //France 8
-                if (Internet.serverFrance[7] < 8 && Internet.serverFranceMax[7] > 0)
+                if (Internet.serverFrance[7] < 8 && Internet.serverFranceMax[7] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -182,7 +182,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 9: //France 9
-                if (Internet.serverFrance[8] < 8 && Internet.serverFranceMax[8] > 0)
+                if (Internet.serverFrance[8] < 8 && Internet.serverFranceMax[8] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -195,7 +195,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 10: //France 10
-                if (Internet.serverFrance[9] < 8 && Internet.serverFranceMax[9] > 0)
+                if (Internet.serverFrance[9] < 8 && Internet.serverFranceMax[9] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -208,7 +208,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 11: //France 11
-                if (Internet.serverFrance[10] < 8 && Internet.serverFranceMax[10] > 0)
+                if (Internet.serverFrance[10] < 8 && Internet.serverFranceMax[10] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -230,7 +230,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 12: //France 12
-                if (Internet.serverFrance[11] < 8 && Internet.serverFranceMax[11] > 0)
+                if (Internet.serverFrance[11] < 8 && Internet.serverFranceMax[11] > 0 && Internet.pingFrance < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -252,7 +252,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 13: //Bresil 1
-                if (Internet.serverBresil[0] < 8 && Internet.serverBresilMax[0] > 0)
+                if (Internet.serverBresil[0] < 8 && Internet.serverBresilMax[0] > 0 && Internet.pingBresil < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -265,7 +265,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 14: //Bresil 2
-                if (Internet.serverBresil[1] < 8 && Internet.serverBresilMax[1] > 0)
+                if (Internet.serverBresil[1] < 8 && Internet.serverBresilMax[1] > 0 && Internet.pingBresil < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -278,7 +278,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 15: //Bresil 7
-                if (Internet.serverBresil[6] < 8 && Internet.serverBresilMax[6] > 0)
+                if (Internet.serverBresil[6] < 8 && Internet.serverBresilMax[6] > 0 && Internet.pingBresil < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);
@@ -300,7 +300,7 @@ public class Loading : MonoBehaviour {
                 }
                 break;
             case 16: //Russie 1
-                if (Internet.serverRussie[0] < 8 && Internet.serverRussieMax[0] > 0)
+                if (Internet.serverRussie[0] < 8 && Internet.serverRussieMax[0] > 0 && Internet.pingRussie < 200)
                 {
                     if (Tutorial != null)
                         Tutorial.SetActive(true);

@@ -90,9 +90,10 @@ public class positionText : MonoBehaviour {
 		
 		dt += Time.deltaTime;
 		if (!always && deleteAfter > 0) {
-			if (dt > deleteAfter)
+			if (dt > deleteAfter) {
 				dt = 0;
-			this.gameObject.SetActive(false);
+				this.gameObject.SetActive(false);
+			}
 		}
 		
 		
