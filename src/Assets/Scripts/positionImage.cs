@@ -33,7 +33,7 @@ public class positionImage : MonoBehaviour {
 			tmpTransform.sizeDelta = new Vector2(tailleX * Screen.width / 800.0f * scale, (tailleY) * Screen.height / 480 * scale);
 		
 		if (this.button != null)
-			tmpTransform.position = new Vector2(((Button)this.button.GetComponent<Button>()).transform.position.x + (posX) * Screen.width / 800.0f * scale, ((Button)this.button.GetComponent<Button>()).transform.position.y + (posY) * Screen.height / 480.0f * scale);
+			tmpTransform.position = new Vector2(this.button.GetComponent<Button>().transform.position.x + (posX) * Screen.width / 800.0f * scale, this.button.GetComponent<Button>().transform.position.y + (posY) * Screen.height / 480.0f * scale);
 		else
 			if (posX != -1 && posY != -1) {
 				

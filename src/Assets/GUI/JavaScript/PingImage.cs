@@ -16,7 +16,7 @@ public class PingImage : MonoBehaviour {
 		tmpTransform =(RectTransform) transform;
 		
 		tmpTransform.sizeDelta = new Vector2(tailleX*Screen.width/800f,tailleY*Screen.height/480);
-		button = (Button)gameObject.GetComponent<Button>();
+		button = gameObject.GetComponent<Button>();
 		button.interactable=false;
 		if((posX!=-1)&&(posY!=-1)){
 			tmpTransform.position = new Vector2(posX*Screen.width/800f,posY*Screen.height/480f);
