@@ -719,8 +719,6 @@ public class PlayerNetwork : MonoBehaviour
 							}
 							
 						
-							Vector3 tmpPos = listOtherPlayers[i].pos;
-							
 							
 							if (distanceInterpol > 10 ) {
 								listOtherPlayers[i].gameobject.transform.position = listOtherPlayers[i].pos;
@@ -728,9 +726,9 @@ public class PlayerNetwork : MonoBehaviour
 							
 								if (listOtherPlayers[i].isMove!=0) {
 							 
-									listOtherPlayers[i].gameobject.transform.position = Vector3.Slerp(listOtherPlayers[i].gameobject.transform.position, tmpPos, 10f / maxping);
+									listOtherPlayers[i].gameobject.transform.position = Vector3.Slerp(listOtherPlayers[i].gameobject.transform.position, listOtherPlayers[i].pos, 10f / maxping);
 								} else{
-									listOtherPlayers[i].gameobject.transform.position = Vector3.Slerp(listOtherPlayers[i].gameobject.transform.position, tmpPos, 30f / maxping);
+									listOtherPlayers[i].gameobject.transform.position = Vector3.Slerp(listOtherPlayers[i].gameobject.transform.position, listOtherPlayers[i].pos, 30f / maxping);
 								}
 							}
 							

@@ -398,8 +398,7 @@ public class ShareData : MonoBehaviour
                 bits.Set(i, false);
             }
         }
-        string b = ShareData.compress.Decode(bits);
-        return b;
+        return ShareData.compress.Decode(bits);
     }
 
     //====

@@ -49,10 +49,9 @@ public class MenfouBloom : MonoBehaviour {
 									nbTouche+=1;
 								}
 								if(nbTouche>4){
-									var break1=999;
-									i=break1;
-									j=break1;
-									k=break1;
+									i=999;
+									j=999;
+									k=999;
 								}
 							}
 						

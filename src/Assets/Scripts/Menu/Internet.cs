@@ -72,7 +72,6 @@ public class Internet : MonoBehaviour {
 
 	IEnumerator getInfoPlayer(){
 		string PostInfoUrl = "http://france.melbefen.example/DeathAndDust/recupInfoPlayer.php?tick=" + Random.Range(0,100000);
-		string deviceModel = "1";
 		
 		WWWForm form = new WWWForm();
 		form.AddField("idJoueur",ShareData.uid);
@@ -119,8 +118,7 @@ public class Internet : MonoBehaviour {
 		{
 			try {
 				
-				string s = "ping";
-				client.SendUDP(s);
+				client.SendUDP("ping");
 				
 				if (client.returnCode == 0)
 				{
