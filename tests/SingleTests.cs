@@ -17,7 +17,7 @@ public class SingleTests {
 		Assert.Equal(2, FPSPlayer.mission);
 		Assert.True(ShareData.modeSolo);
 		Engine.Run(3);
-		Assert.Null(typeof(PlayerNetwork).GetField("_t1", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+		Assert.Null(typeof(PlayerNetwork).GetField("threadUDP", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
 		Assert.Equal(0, net.nbPaquetEnvoye);
 		Assert.Equal(0, PlayerNetwork.playerNumber);
 

@@ -94,7 +94,7 @@ public class PlayerNetwork : MonoBehaviour
 	InputControl inputControl; 
 	
 	int sendUDP;
-	static Thread _t1;
+	static Thread threadUDP;
 	bool actif = true;
 	
 	FPSPlayer fpsPlayer;
@@ -381,9 +381,9 @@ public class PlayerNetwork : MonoBehaviour
 					init = false;
 					stopThread();
 			
-					_t1 = new Thread(new ThreadStart(traiterSocketUDP));
+					threadUDP = new Thread(new ThreadStart(traiterSocketUDP));
 			
-					_t1.Start();
+					threadUDP.Start();
 				} else {
 					nbOldThreadCall=nbThreadCall;
 				}
@@ -945,8 +945,8 @@ public class PlayerNetwork : MonoBehaviour
 	private void stopThread () {
 		try{
 	 
-			if(_t1 != null) {
-				_t1.Abort();
+			if(threadUDP != null) {
+				threadUDP.Abort();
 			}
 		}
 		catch(Exception e){ 

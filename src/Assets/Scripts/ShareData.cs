@@ -368,25 +368,25 @@ public class ShareData : MonoBehaviour
 
     public static string encode(string str)
     {
-        System.Collections.BitArray a = ShareData.compress.Encode(str);
-        string str2 = string.Empty;
-        for (int i = 0; i < a.Length; i++)
+        BitArray bits = ShareData.compress.Encode(str);
+        string code = string.Empty;
+        for (int i = 0; i < bits.Length; i++)
         {
-            if (a[i])
+            if (bits[i])
             {
-                str2 = str2 + "1";
+                code = code + "1";
             }
             else
             {
-                str2 = str2 + "0";
+                code = code + "0";
             }
         }
-        return str2;
+        return code;
     }
 
     public static string decode(string str)
     {
-        System.Collections.BitArray bits = new System.Collections.BitArray(str.Length);
+        BitArray bits = new BitArray(str.Length);
         for (int i = 0; i < str.Length; i++)
         {
             if (str[i] == '1')

@@ -230,12 +230,12 @@ public class positionText : MonoBehaviour {
 					
 				
 					
-					string[] r1 = ShareData.highscore.Split(';');
+					string[] lignes = ShareData.highscore.Split(';');
 		
 					
-					if (numero <= r1.Length  && r1.Length> 1) {
+					if (numero <= lignes.Length  && lignes.Length> 1) {
 						
-						string[] chaine = r1[numero - 1].Split('#');
+						string[] chaine = lignes[numero - 1].Split('#');
 						
 					
 						instruction.text = string.Empty + chaine[0];
@@ -245,11 +245,11 @@ public class positionText : MonoBehaviour {
 				if (type.Equals("HighscoreXP")) {
 				
 					
-					string[] r1 = ShareData.highscore.Split(';');
+					string[] lignes = ShareData.highscore.Split(';');
 					
-					if (numero <= r1.Length  && r1.Length> 1) {
+					if (numero <= lignes.Length  && lignes.Length> 1) {
 					
-						string[] chaine = r1[numero - 1].Split('#');
+						string[] chaine = lignes[numero - 1].Split('#');
 						
 						instruction.text = string.Empty + chaine[2];
 					}
@@ -258,11 +258,11 @@ public class positionText : MonoBehaviour {
 				if (type.Equals("HighscoreKILL")) {
 					
 					
-					string[] r1 = ShareData.highscore.Split(';');
+					string[] lignes = ShareData.highscore.Split(';');
 					
-					if (numero <= r1.Length  && r1.Length> 1) {
+					if (numero <= lignes.Length  && lignes.Length> 1) {
 						
-						string[] chaine = r1[numero - 1].Split('#');
+						string[] chaine = lignes[numero - 1].Split('#');
 						
 						instruction.text = string.Empty + chaine[3];
 					}
@@ -271,10 +271,10 @@ public class positionText : MonoBehaviour {
 				if (type.Equals("HighscoreNOM")) {
 					
 					
-					string[] r1 = ShareData.highscore.Split(';');
+					string[] lignes = ShareData.highscore.Split(';');
 					
-					if (numero <= r1.Length  && r1.Length> 1) {
-						string[] chaine = r1[numero - 1].Split('#');
+					if (numero <= lignes.Length  && lignes.Length> 1) {
+						string[] chaine = lignes[numero - 1].Split('#');
 						
 						instruction.text = string.Empty + chaine[1];
 					}
@@ -283,11 +283,11 @@ public class positionText : MonoBehaviour {
 				if (type.Equals("HighscoreDEATH")) {
 					
 					
-					string[] r1 = ShareData.highscore.Split(';');
+					string[] lignes = ShareData.highscore.Split(';');
 					
-					if (numero <= r1.Length  && r1.Length> 1) {
+					if (numero <= lignes.Length  && lignes.Length> 1) {
 						
-						string[] chaine = r1[numero - 1].Split('#');
+						string[] chaine = lignes[numero - 1].Split('#');
 						
 						instruction.text = string.Empty + chaine[4];
 					}

@@ -64,13 +64,13 @@ public class EnemyNetwork : MonoBehaviour {
 	
 	private void RotateTowards(Vector3 position)
 	{
-		Vector3 vector = position - objectWithAnims.position;
-		vector.y = 0f;
-		if (vector.magnitude < 0.1f)
+		Vector3 direction = position - objectWithAnims.position;
+		direction.y = 0f;
+		if (direction.magnitude < 0.1f)
 		{
 			return;
 		}
-		objectWithAnims.rotation = Quaternion.Slerp(objectWithAnims.rotation, Quaternion.LookRotation(vector), 2f * Time.deltaTime * 3f);
+		objectWithAnims.rotation = Quaternion.Slerp(objectWithAnims.rotation, Quaternion.LookRotation(direction), 2f * Time.deltaTime * 3f);
 		objectWithAnims.eulerAngles = new Vector3(0f, objectWithAnims.eulerAngles.y, 0f);
 	}
 
