@@ -476,7 +476,7 @@ public class ShareData : MonoBehaviour
         }
       
 
-        if (aimSpeed == 0 || aimSpeed > ( 50)) // 50 =max sensibilite
+        if (aimSpeed == 0 || aimSpeed > 50) // 50 =max sensibilite
         {
                 aimSpeed = 3;
                 if (Screen.width > 1000)
