@@ -46,6 +46,9 @@ public class AdTests {
 		Assert.Equal(1, InterstitialAdManager.LastAd.ShownCount);
 		Engine.Step(1 / 60f);
 		Assert.Equal(2, InterstitialAdManager.LastAd.ShownCount);
+		Engine.Platform = RuntimePlatform.IPhonePlayer;
+		for (int visit = 12; visit <= 21; visit++) Game.Open("SelectMenu", "Menu");
+		Assert.False(Game.Find<Loading>("Loading").MaPub.activeSelf);
 	}
 
 	[Fact]

@@ -129,6 +129,8 @@ public class MatchTests : IDisposable {
 		Join("Server2", "Serveur1");
 		ShareData.bank = 321;
 		Engine.Press(KeyCode.Escape);
+		Engine.Run(0.1f);
+		Assert.NotEqual("Server timeout", Game.Text("MyScore"));
 		Assert.True(Game.RunUntil(() => Engine.LevelName == "MenuServer", 1));
 		Assert.Equal(1, GestionMusique.askMusique);
 		Game.Start(keepProfile: true);

@@ -21,9 +21,13 @@ public class MenuTests {
 	public void EscapeWithNoChoiceOnlySaves() {
 		Game.Start();
 		Engine.Press(KeyCode.Escape);
+		Engine.Step(1 / 60f);
+		Assert.True(File.Exists(PlayerPrefs.Path));
+		File.Delete(PlayerPrefs.Path);
+		Engine.Press(KeyCode.Escape); // still held: saved once only
 		Engine.Run(1);
 		Assert.Equal("Menu", Engine.LevelName);
-		Assert.True(File.Exists(PlayerPrefs.Path));
+		Assert.False(File.Exists(PlayerPrefs.Path));
 	}
 
 	[Fact]
@@ -35,6 +39,10 @@ public class MenuTests {
 		Assert.True(Game.Find<ManageSoundButton>("SoundButton").audio.isPlaying);
 		Engine.Run(2);
 		Assert.NotEqual(0, beam.eulerAngles.z);
+		Engine.Run(60, 0.05f);
+		float before = beam.eulerAngles.z;
+		Engine.Run(0.25f, 0.05f);
+		Assert.True(System.Math.Abs((beam.eulerAngles.z - before + 540) % 360 - 180) <= 0.02f); // the same slow drift
 	}
 
 	[Fact]
@@ -186,6 +194,14 @@ public class MenuTests {
 		Assert.Equal(160, server1.sizeDelta.y);
 		Assert.Equal(200, server1.position.x);
 		Assert.Equal(40, Game.Find<UnityEngine.UI.Text>("PingFrance").fontSize);
+
+		Engine.ScreenHeight = 480;
+		positionImage square = new GameObject("Square", typeof(Image), typeof(positionImage)).GetComponent<positionImage>();
+		square.respectRatio = true;
+		square.tailleX = square.tailleY = 50;
+		Engine.Step(1 / 60f);
+		Assert.Equal(100, ((RectTransform)square.transform).sizeDelta.y);
+		Engine.ScreenHeight = 960;
 
 		positionText sliding = new GameObject("Sliding", typeof(Text), typeof(positionText)).GetComponent<positionText>();
 		sliding.type = "";

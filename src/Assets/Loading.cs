@@ -21,7 +21,7 @@ public class Loading : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (Input.GetKey (KeyCode.Escape)) {
+        if (Input.GetKeyDown (KeyCode.Escape)) {
             StartCoroutine(playSoundThenLoad());
         }
 	}

@@ -10,7 +10,7 @@ namespace UnityEngine {
 		internal static readonly List<GameObject> scene = new List<GameObject>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
 		static readonly HashSet<(Component, GameObject)> inside = new HashSet<(Component, GameObject)>();
 		static string pendingLevel;
 
@@ -32,6 +32,7 @@ namespace UnityEngine {
 			scene.Clear();
 			coroutines.Clear();
 			keys.Clear();
+			lastKeys.Clear();
 			inside.Clear();
 			pendingLevel = null;
 			LevelName = "";
@@ -72,6 +73,7 @@ namespace UnityEngine {
 
 		public static void Press(KeyCode key) { keys.Add(key); }
 		internal static bool Held(KeyCode key) { return keys.Contains(key); }
+		internal static bool Down(KeyCode key) { return keys.Contains(key) && !lastKeys.Contains(key); }
 
 		// Finishes the on-screen keyboard with this text.
 		public static void Type(string text) {
@@ -97,6 +99,8 @@ namespace UnityEngine {
 				if (co.finished) coroutines.Remove(co);
 			}
 			Triggers();
+			lastKeys.Clear();
+			lastKeys.UnionWith(keys);
 			keys.Clear();
 			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; Load(level); }
 		}

@@ -23,6 +23,7 @@ namespace UnityEngine {
 
 	public static class Input {
 		public static bool GetKey(KeyCode key) { return Engine.Held(key); }
+		public static bool GetKeyDown(KeyCode key) { return Engine.Down(key); }
 	}
 
 	public class TouchScreenKeyboard {

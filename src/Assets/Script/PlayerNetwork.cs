@@ -84,6 +84,7 @@ public class PlayerNetwork : MonoBehaviour
 	int player2Saute;
 	int player2Bouge;
 	bool timeout = false;
+	bool quitVolontaire = false;
 	
 	public int viePlayerSurServeur=100;
 	int score=0;
@@ -222,6 +223,7 @@ public class PlayerNetwork : MonoBehaviour
 	}
  
 	  void Update () {
+	lock (listOtherPlayers) {
  
     	if (GetComponent<Rigidbody>().velocity.magnitude > 15) {
     		Debug.Log ("rigidbody.velocity=" + GetComponent<Rigidbody>().velocity.magnitude);
@@ -235,6 +237,7 @@ public class PlayerNetwork : MonoBehaviour
     		GestionMusique.askMusique = 1;
     		playerNumber=0;
     		actif = false;
+    		quitVolontaire = true;
     		if (timeout) {
     			StartCoroutine(playSoundThenReturnMenu());
     		} else {
@@ -844,7 +847,7 @@ public class PlayerNetwork : MonoBehaviour
 				fpsPlayer.hitPoints = viePlayerSurServeur;
 			}
 			
-		} else {
+		} else if (!quitVolontaire) {
 			
 			timeout = true;
 			
@@ -853,6 +856,7 @@ public class PlayerNetwork : MonoBehaviour
 			
 			wantToQuit = true;
 		}
+	}
 	  }
 	
 	private Vector3 initPosition() {
@@ -977,7 +981,8 @@ public class PlayerNetwork : MonoBehaviour
 				connecter = sockEcoute.Connect (ShareData.ipServeur, ShareData.numeroServeur);
 			 	matrixToString();
 			} catch(Exception e) {
-				
+				connecter = false;
+				sockEcoute.Close();
 				tmp="traiterSocketUDP Connect:" + e.Message;
 			}
 		
@@ -1020,7 +1025,7 @@ public class PlayerNetwork : MonoBehaviour
 							} else {
 						
 								if (!serverData.Equals ("-10")) {
-									traiterReceptionSocket ();  
+									lock (listOtherPlayers) traiterReceptionSocket ();  
 								} else {
 									actif = false;
 									playerNumber = 0;

@@ -462,7 +462,7 @@ public class ShareData : MonoBehaviour
 
             aimSpeed = ShareData.getData("aimSpeed");
             newBank = getDataS("newBank");
-            if ( decode(newBank).Equals(bank))
+            if ( decode(newBank).Equals("" + bank))
             {
                 int.TryParse(decode(newBank),out bank);
             }

@@ -28,7 +28,7 @@ public class positionImage : MonoBehaviour {
 		tmpTransform =(RectTransform) this.transform;
 
 		if (respectRatio)
-			tmpTransform.sizeDelta = new Vector2(tailleX * Screen.width / 800.0f * scale, (tailleY) * Screen.height / 480 * scale);
+			tmpTransform.sizeDelta = new Vector2(tailleX * Screen.width / 800.0f * scale, (tailleY) * Screen.width / 800.0f * scale);
 		else
 			tmpTransform.sizeDelta = new Vector2(tailleX * Screen.width / 800.0f * scale, (tailleY) * Screen.height / 480 * scale);
 		

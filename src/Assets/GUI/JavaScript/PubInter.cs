@@ -40,7 +40,7 @@ public class PubInter : MonoBehaviour {
 				nbAffichageMaPub=1;
 			}
 			
-			if(nbAffichageMaPub==1){
+			if(nbAffichageMaPub==1 && Application.platform!=RuntimePlatform.IPhonePlayer){
 				MaPub.SetActive(true);
 			}else{
 				MaPub.SetActive(false);

@@ -23,7 +23,7 @@ public class FaisceauMove : MonoBehaviour {
 		dt += Time.deltaTime;
 		if (dt > timeBefore) {
 			dt = 0.0f;
-			rotationAngle.z += angleRotation;
+			rotationAngle.z = angleRotation;
 			myTransform.Rotate (rotationAngle);
 		}
 	}

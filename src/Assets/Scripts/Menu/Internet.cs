@@ -111,7 +111,7 @@ public class Internet : MonoBehaviour {
 			}
 	
 		}catch (System.Exception) {
-			
+			ipEndPointOK = false;
 		}
 		
 		if (ipEndPointOK)
@@ -175,7 +175,9 @@ public class Internet : MonoBehaviour {
 					client.Close();
 				}
 			}
-		} 
+		}else{
+			client.Close();
+		}
 	}
 
 	IEnumerator getHighscore(){
