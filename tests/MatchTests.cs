@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -129,8 +130,13 @@ public class MatchTests : IDisposable {
 		Join("Server2", "Serveur1");
 		ShareData.bank = 321;
 		Engine.Press(KeyCode.Escape);
+		Engine.Step(1 / 60f);
+		File.Delete(PlayerPrefs.Path);
+		Engine.Press(KeyCode.Escape); // still held: saved once only
 		Engine.Run(0.1f);
+		Assert.False(File.Exists(PlayerPrefs.Path));
 		Assert.NotEqual("Server timeout", Game.Text("MyScore"));
+		PlayerPrefs.Save();
 		Assert.True(Game.RunUntil(() => Engine.LevelName == "MenuServer", 1));
 		Assert.Equal(1, GestionMusique.askMusique);
 		Game.Start(keepProfile: true);

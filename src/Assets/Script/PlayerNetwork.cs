@@ -232,7 +232,7 @@ public class PlayerNetwork : MonoBehaviour
     	
  
     	
-    	if (Input.GetKey(KeyCode.Escape) || wantToQuit) {
+    	if (Input.GetKeyDown(KeyCode.Escape) || wantToQuit) {
 			ShareData.save();
     		GestionMusique.askMusique = 1;
     		playerNumber=0;
